@@ -1,3 +1,4 @@
+using MvvmCross.Platform.IoC;
 using WhatsItSay.Core.Utility;
 
 namespace WhatsItSay.Core

@@ -26,7 +26,7 @@ namespace WhatsItSay.Core.Utility
             _DBName = dbName;
             // Path is the folder joined with the file name, for example "data" and "app.db" give
             // "data/app.db" on most platforms.
-            _DBPath = Path.Combine(path, _DBName);
+            _DBPath = System.IO.Path.Combine(path, _DBName);
         }
 
         /// <summary>

@@ -1,0 +1,78 @@
+CREATE TABLE Avatar (AvatarID INTEGER PRIMARY KEY AUTOINCREMENT, Image BLOB, LastUpdate TEXT);
+CREATE TABLE MetaData (MetaDataID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, Value TEXT, LastUpdate TEXT);
+CREATE TABLE Number (NumberID INTEGER PRIMARY KEY AUTOINCREMENT, Value INTEGER, Image BLOB, LastUpdate TEXT);
+CREATE TABLE Player (PlayerID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, Image BLOB, LastUpdate TEXT, Level INTEGER, LevelPoints INTEGER, MemoryPercentage REAL, SayingPercentage REAL, Type INTEGER);
+CREATE TABLE Prize (PrizeID INTEGER PRIMARY KEY AUTOINCREMENT, CategoryID INTEGER, Text TEXT, Image BLOB, LastUpdate TEXT);
+CREATE TABLE Saying (SayingID INTEGER PRIMARY KEY AUTOINCREMENT, CategoryID INTEGER, Text TEXT, Image BLOB, LastUpdate TEXT, Level INTEGER, UseCount INTEGER);
+
+INSERT INTO MetaData (Name, Value, LastUpdate) VALUES ('SCHEMA', '1.17', '2016-01-01T00:00:00.0000000');
+
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Bicycle', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Toaster', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Television', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Camera', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Guitar', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Wristwatch', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Blender', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Skateboard', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Laptop', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Backpack', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Sofa', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Microwave', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Headphones', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Umbrella', NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Prize (CategoryID, Text, Image, LastUpdate) VALUES (-1, 'Wild Card', NULL, '2016-01-01T00:00:00.0000000');
+
+INSERT INTO Saying (CategoryID, Text, Image, LastUpdate, Level, UseCount) VALUES (-1, 'A penny saved is a penny earned', NULL, '2016-01-01T00:00:00.0000000', 1, 0);
+INSERT INTO Saying (CategoryID, Text, Image, LastUpdate, Level, UseCount) VALUES (-1, 'Actions speak louder than words', NULL, '2016-01-01T00:00:00.0000000', 1, 0);
+INSERT INTO Saying (CategoryID, Text, Image, LastUpdate, Level, UseCount) VALUES (-1, 'The early bird catches the worm', NULL, '2016-01-01T00:00:00.0000000', 1, 0);
+INSERT INTO Saying (CategoryID, Text, Image, LastUpdate, Level, UseCount) VALUES (-1, 'Look before you leap', NULL, '2016-01-01T00:00:00.0000000', 1, 0);
+INSERT INTO Saying (CategoryID, Text, Image, LastUpdate, Level, UseCount) VALUES (-1, 'Better late than never', NULL, '2016-01-01T00:00:00.0000000', 1, 0);
+INSERT INTO Saying (CategoryID, Text, Image, LastUpdate, Level, UseCount) VALUES (-1, 'Practice makes perfect', NULL, '2016-01-01T00:00:00.0000000', 1, 0);
+INSERT INTO Saying (CategoryID, Text, Image, LastUpdate, Level, UseCount) VALUES (-1, 'Every cloud has a silver lining', NULL, '2016-01-01T00:00:00.0000000', 1, 0);
+INSERT INTO Saying (CategoryID, Text, Image, LastUpdate, Level, UseCount) VALUES (-1, 'Honesty is the best policy', NULL, '2016-01-01T00:00:00.0000000', 1, 0);
+
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (1, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (2, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (3, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (4, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (5, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (6, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (7, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (8, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (9, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (10, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (11, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (12, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (13, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (14, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (15, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (16, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (17, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (18, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (19, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (20, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (21, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (22, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (23, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (24, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (25, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (26, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (27, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (28, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (29, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (30, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (100, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (200, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (300, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (400, NULL, '2016-01-01T00:00:00.0000000');
+INSERT INTO Number (Value, Image, LastUpdate) VALUES (500, NULL, '2016-01-01T00:00:00.0000000');
+
+INSERT INTO Player (Name, Image, LastUpdate, Level, LevelPoints, MemoryPercentage, SayingPercentage, Type) VALUES ('Robo Rita', NULL, '2016-01-01T00:00:00.0000000', 1, 0, 0.3, 0.4, 1);
+INSERT INTO Player (Name, Image, LastUpdate, Level, LevelPoints, MemoryPercentage, SayingPercentage, Type) VALUES ('Robo Rex', NULL, '2016-01-01T00:00:00.0000000', 1, 0, 0.5, 0.6, 1);
+INSERT INTO Player (Name, Image, LastUpdate, Level, LevelPoints, MemoryPercentage, SayingPercentage, Type) VALUES ('Robo Ruby', NULL, '2016-01-01T00:00:00.0000000', 1, 0, 0.7, 0.7, 1);
+INSERT INTO Player (Name, Image, LastUpdate, Level, LevelPoints, MemoryPercentage, SayingPercentage, Type) VALUES ('Robo Rocco', NULL, '2016-01-01T00:00:00.0000000', 1, 0, 0.9, 0.8, 1);
+
+INSERT INTO Avatar (Image, LastUpdate) VALUES (X'00', '2016-01-01T00:00:00.0000000');
+INSERT INTO Avatar (Image, LastUpdate) VALUES (X'00', '2016-01-01T00:00:00.0000000');
+INSERT INTO Avatar (Image, LastUpdate) VALUES (X'00', '2016-01-01T00:00:00.0000000');
