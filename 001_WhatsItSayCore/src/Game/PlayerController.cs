@@ -204,13 +204,14 @@ namespace WhatsItSay.Core.Game
         }
 
         /// <summary>
-        /// Ignores clicks outside picking, from the inactive player, or on tiles already turned.
+        /// Ignores clicks outside picking, from a controller that is not the active one of the
+        /// board's current game, or on tiles already turned.
         /// </summary>
         private async void TileBoxClicked(object sender, EventArgs e)
         {
             if(!_PickingNumbers) 
                 return;
-            if(Player != this._TheBoard.Moderator?.ActivePlayer.Player)
+            if(this != this._TheBoard.Moderator?.ActivePlayer)
                 return;
             TileBoxViewModel tileBox = (TileBoxViewModel)sender;
             if(tileBox.State != TileState.NumberShowing)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using WhatsItSay.Core.Game;
 using WhatsItSay.Core.Models;
@@ -164,7 +165,15 @@ namespace WhatsItSay.Core.ViewModels
             SelectedPlayer1.GameScore = 0;
             SelectedPlayer2.GameScore = 0;
             NewBoard();
-            Moderator = new Moderator(this) { OnUiThread = onUiThread, OnUiThreadFunc = onUiThreadFunc };
+            // A game that has ended may still be finishing a turn on its task: only the current
+            // game's moderator reaches the view.
+            Moderator moderator = null;
+            moderator = new Moderator(this)
+            {
+                OnUiThread = action => Moderator == moderator ? onUiThread(action) : Task.CompletedTask,
+                OnUiThreadFunc = action => Moderator == moderator ? onUiThreadFunc(action) : Task.CompletedTask
+            };
+            Moderator = moderator;
             Moderator.BoardComplete += Moderator_BoardComplete;
             Moderator.BeginGame();
         }

@@ -159,17 +159,21 @@ namespace WhatsItSay.Droid.Views
          GridLayout tileBoxGrid = FindViewById<GridLayout>(Resource.Id.fragmentLayouts);
 
          // Must come after the grid is sized, because the tile sizes are derived from the grid's
-         // layout width and height.
-         AddTileBoxes(tileBoxGrid);
+         // layout width and height. Tiles are added on the first resume only.
+         if (FragmentManager.FindFragmentById(Resource.Id.tileFragLayout1) == null)
+            AddTileBoxes(tileBoxGrid);
 
          _ViewModel = (TheBoardViewModel)ViewModel;
 
-         // These subscriptions run on every resume and are never removed here, so after several
-         // resumes each event reaches these handlers more than once.
+         // These subscriptions run on every resume, so the ones of an earlier resume are removed
+         // first and each event reaches these handlers once.
+         _ViewModel.PlaySoundFile -= PlaySoundFile;
          _ViewModel.PlaySoundFile += new PlaySoundFileEventHandler(PlaySoundFile);
          _ViewModel.LoadPlayers();
 
+         _ViewModel.SolvePuzzleOpen -= SolvePuzzleOpened;
          _ViewModel.SolvePuzzleOpen += new SolvePuzzleEventHandler(SolvePuzzleOpened);
+         _ViewModel.MessageTextOpen -= MessageTextOpen;
          _ViewModel.MessageTextOpen += new MessageTextEventHandler(MessageTextOpen);
 
          Button beginGameButton = FindViewById<Button>(Resource.Id.beginGameButton);
@@ -224,8 +228,8 @@ namespace WhatsItSay.Droid.Views
 
       void BeginGameButton_Click(object sender, EventArgs e)
       {
-         // The confirm dialog does not block, so execution continues to the player checks and
-         // BeginGame whatever the answer.
+         // The confirm dialog does not block, so the new game begins from its Yes, once the
+         // current game has ended.
          if (_ViewModel.GameInProgress)
          {
             // if user confirms to end current game, end it and start a new one
@@ -236,6 +240,7 @@ namespace WhatsItSay.Droid.Views
                   try
                   {
                      _ViewModel.EndGame();
+                     BeginGameButton_Click(sender, e);
                   }
                   catch (Exception ex)
                   {
@@ -244,6 +249,7 @@ namespace WhatsItSay.Droid.Views
                   }
                },
                (s2, e2) => { return; });
+            return;
          }
 
          // A PlayerID of -1 marks a player that has not been saved, which counts here as no

@@ -16,6 +16,11 @@ namespace WhatsItSay.Droid.Views
       {
          base.OnCreate(savedInstanceState);
 
+#if DEBUG
+         // Debug builds show the tools for the game's data.
+         ((ToolsViewModel)ViewModel).IsDebug = true;
+#endif
+
          SetContentView(Resource.Layout.Tools);
 
          CreateAdView(Resource.Id.adView);

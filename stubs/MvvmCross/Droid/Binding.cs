@@ -177,6 +177,16 @@ namespace MvvmCross.Binding.Droid.BindingContext
             var property = owner?.GetType().GetProperty(_Path.Last());
             if (property == null || !property.CanWrite) return;
             if (_Converter != null) value = _Converter.ConvertBack(value, property.PropertyType, null, CultureInfo.CurrentUICulture);
+            try
+            {
+                if (value != null && !property.PropertyType.IsInstanceOfType(value))
+                    value = Convert.ChangeType(value, property.PropertyType);
+            }
+            catch (Exception e) when (e is FormatException || e is OverflowException)
+            {
+                // Text that is not a value of the property's type leaves the property as it is.
+                return;
+            }
             property.SetValue(owner, value);
         }
     }
