@@ -116,12 +116,12 @@ namespace WhatsItSay.Droid.Views
       }
 
       /// <summary>
-      /// Disposing the capture on pause also disposes it while the camera app is in front, before
-      /// OnActivityResult tries to use it.
+      /// The capture is kept while the camera app is in front, since OnActivityResult reads its
+      /// picture, and disposed when the screen closes.
       /// </summary>
       protected override void OnPause()
       {
-         if (_CameraCapture != null)
+         if (_CameraCapture != null && IsFinishing)
          {
             _CameraCapture.Dispose();
          }
@@ -269,10 +269,10 @@ namespace WhatsItSay.Droid.Views
 
          try
          {
-            // The toast shows before the save, so it still appears when SaveChanges throws.
-            Toast.MakeText(this, "Saved", ToastLength.Short).Show();
-
+            // The toast shows once the save has gone through, not when SaveChanges throws.
             _ViewModel.SaveChanges();
+
+            Toast.MakeText(this, "Saved", ToastLength.Short).Show();
          }
          catch (System.Exception ex)
          {
