@@ -56,6 +56,7 @@ namespace Android.OS
         internal void Loop()
         {
             Thread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(new LooperContext(this));
             while (true)
             {
                 Message next = null;
@@ -109,6 +110,22 @@ namespace Android.OS
                 _Quit = true;
                 Monitor.PulseAll(_Queue);
             }
+        }
+    }
+
+    /// <summary>Awaits that begin on the main thread resume on it, as on Android.</summary>
+    class LooperContext : SynchronizationContext
+    {
+        readonly Looper _Looper;
+
+        public LooperContext(Looper looper)
+        {
+            _Looper = looper;
+        }
+
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            _Looper.Post(() => d(state), 0, null);
         }
     }
 

@@ -63,11 +63,11 @@ namespace WhatsItSay.Core.Game
             {
                 this.Number1 = -1;
                 this.Number2 = -1;
-                // Each event is created just before the wait, so a click that comes earlier has no
-                // event to signal.
+                // Both events are created before the first wait, so a second click that comes
+                // before this thread wakes from the first still has its event to signal.
                 _Number1Event = new AutoResetEvent(false);
-                _Number1Event.WaitOne();
                 _Number2Event = new AutoResetEvent(false);
+                _Number1Event.WaitOne();
                 _Number2Event.WaitOne();
             }
             _PickingNumbers = false;
