@@ -52,7 +52,6 @@ namespace Android.App
         public Intent Intent { get; set; }
         public bool IsFinishing { get; private set; }
         public LayoutInflater LayoutInflater { get { return LayoutInflater.From(this); } }
-        public MenuInflater MenuInflater { get { return new MenuInflater(this); } }
         public ScreenOrientation RequestedOrientation { get; set; } = ScreenOrientation.Unspecified;
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
@@ -231,12 +230,6 @@ namespace Android.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { return Button(text, -2, handler); }
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { return Button(text, -3, handler); }
             public AlertDialog Create() { return _Dialog; }
-
-            public AlertDialog Show()
-            {
-                _Dialog.Show();
-                return _Dialog;
-            }
 
             Builder Button(string text, int which, EventHandler<DialogClickEventArgs> handler)
             {

@@ -133,7 +133,7 @@ namespace Android.Content.Res
     {
         internal Resources(Phone phone)
         {
-            DisplayMetrics = new Android.Util.DisplayMetrics { WidthPixels = phone.ScreenWidth, HeightPixels = phone.ScreenHeight, Density = 1 };
+            DisplayMetrics = new Android.Util.DisplayMetrics { WidthPixels = phone.ScreenWidth, HeightPixels = phone.ScreenHeight };
         }
 
         public Android.Util.DisplayMetrics DisplayMetrics { get; }
@@ -151,7 +151,6 @@ namespace Android.Util
     {
         public int WidthPixels { get; set; }
         public int HeightPixels { get; set; }
-        public float Density { get; set; }
     }
 
     public interface IAttributeSet
@@ -174,11 +173,6 @@ namespace Android.Net
         public static Uri FromFile(Java.IO.File file)
         {
             return new Uri(file.AbsolutePath);
-        }
-
-        public override string ToString()
-        {
-            return "file://" + Path;
         }
     }
 }

@@ -37,8 +37,6 @@ namespace Java.IO
         }
 
         public string AbsolutePath { get; }
-        public string Path { get { return AbsolutePath; } }
-        public string Name { get { return System.IO.Path.GetFileName(AbsolutePath); } }
 
         public bool Exists()
         {
@@ -49,13 +47,6 @@ namespace Java.IO
         {
             if (!System.IO.File.Exists(AbsolutePath)) return false;
             System.IO.File.Delete(AbsolutePath);
-            return true;
-        }
-
-        public bool Mkdirs()
-        {
-            if (Exists()) return false;
-            System.IO.Directory.CreateDirectory(AbsolutePath);
             return true;
         }
     }

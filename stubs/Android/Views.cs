@@ -204,8 +204,6 @@ namespace Android.Views
     public interface IMenu
     {
         IMenuItem FindItem(int id);
-        int Size();
-        IMenuItem GetItem(int index);
     }
 
     internal class MenuItem : IMenuItem
@@ -228,16 +226,6 @@ namespace Android.Views
         public IMenuItem FindItem(int id)
         {
             return Items.FirstOrDefault(i => i.ItemId == id);
-        }
-
-        public int Size()
-        {
-            return Items.Count;
-        }
-
-        public IMenuItem GetItem(int index)
-        {
-            return Items[index];
         }
     }
 

@@ -16,14 +16,12 @@ namespace WhatsItSay.Droid.Views
     /// </summary>
     public class ActivityBase : MvxActivity
     {
-        protected int ScreenWidth { get; private set; }
-        protected int ScreenHeight { get; private set; }
+        protected int ScreenWidth { get { return Resources.DisplayMetrics.WidthPixels; } }
+        protected int ScreenHeight { get { return Resources.DisplayMetrics.HeightPixels; } }
 
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            ScreenWidth = Resources.DisplayMetrics.WidthPixels;
-            ScreenHeight = Resources.DisplayMetrics.HeightPixels;
             Screens.Measure(this, (ViewModel)ViewModel);
         }
 
@@ -50,14 +48,9 @@ namespace WhatsItSay.Droid.Views
     /// </summary>
     public class ActivityBaseFragmentActivity : MvxFragmentActivity
     {
-        protected int ScreenWidth { get; private set; }
-        protected int ScreenHeight { get; private set; }
-
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            ScreenWidth = Resources.DisplayMetrics.WidthPixels;
-            ScreenHeight = Resources.DisplayMetrics.HeightPixels;
             Screens.Measure(this, (ViewModel)ViewModel);
         }
 

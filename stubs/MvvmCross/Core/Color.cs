@@ -15,15 +15,5 @@ namespace MvvmCross.Platform.UI
         public int G { get; }
         public int B { get; }
         public int A { get; }
-
-        public int ARGB
-        {
-            get { return (A << 24) | (R << 16) | (G << 8) | B; }
-        }
-
-        public override string ToString()
-        {
-            return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", A, R, G, B);
-        }
     }
 }

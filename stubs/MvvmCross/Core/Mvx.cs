@@ -26,11 +26,6 @@ namespace MvvmCross.Platform
             lock (_Factories) _Factories[interfaceType] = () => lazy.Value;
         }
 
-        public static bool CanResolve<T>() where T : class
-        {
-            lock (_Factories) return _Factories.ContainsKey(typeof(T));
-        }
-
         public static T Resolve<T>() where T : class
         {
             Func<object> factory;

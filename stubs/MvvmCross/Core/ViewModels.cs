@@ -88,7 +88,7 @@ namespace MvvmCross.Core.ViewModels
             _CanExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged { add { } remove { } }
 
         public bool CanExecute(object parameter)
         {
@@ -99,11 +99,6 @@ namespace MvvmCross.Core.ViewModels
         {
             if (CanExecute(parameter))
                 _Execute();
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }
