@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Android.Widget;
 using WhatsItSay.Core.Game;
 using WhatsItSay.Droid;
@@ -207,19 +208,49 @@ namespace WhatsItSay.Tests
         }
 
         [Fact]
-        public void EndGameStopsThePlay()
+        public void EndGameStopsThePlayAndClosesTheSolveDialog()
         {
-            Begin("Robo Rita", "Robo Rex");
-            Until(() => Count("sound Tick") > 0);
+            Human("Ann");
+            Begin("Ann", "Robo Rex");
+            var pair = Pair();
+            Pick(pair[0], pair[1]);
+            Until(() => Board.SolveThePuzzleIsOpen);
+
             Phone.Tap("endGameButton");
             Assert.False(Board.GameInProgress);
+            Until(() => !Board.SolveThePuzzleIsOpen);
+            int sounds = Sounds();
+            Thread.Sleep(3000);
+            Assert.Equal(sounds, Sounds());
+            Assert.DoesNotContain("solveYesButton", Phone.Show());
+        }
 
-            // A turn under way finishes turning its tiles, and then nothing more is played.
-            System.Threading.Thread.Sleep(4000);
-            int sounds = Printed.Split('\n').Count(l => l.StartsWith("sound"));
-            System.Threading.Thread.Sleep(3000);
-            Assert.Equal(sounds, Printed.Split('\n').Count(l => l.StartsWith("sound")));
-            Assert.Equal(0, Board.ExposedTileCount);
+        [Fact]
+        public void RestartedGameIsTheOnlyOneOnTheBoard()
+        {
+            Human("Ann");
+            Begin("Ann", "Robo Rex");
+            Until(() => Board.Moderator.ActivePlayer?.Number1 == -1);
+            Phone.Tap("beginGameButton");
+            Phone.Button("Yes");
+            Until(() => Board.Moderator.ActivePlayer?.Number1 == -1);
+            Phone.Tap("tileFragLayout7");
+            Until(() => Sounds() == 1);
+            Thread.Sleep(500);
+            Assert.Equal(1, Sounds());
+
+            // A robot's turn under way when the game restarts turns no tile of the new board.
+            Phone.Choose("player1Spinner", "Robo Rita");
+            Phone.Tap("beginGameButton");
+            Phone.Button("Yes");
+            Until(() => Sounds() == 2);
+            Phone.Choose("player1Spinner", "Ann");
+            Phone.Tap("beginGameButton");
+            Phone.Button("Yes");
+            int sounds = Sounds();
+            Thread.Sleep(4000);
+            Assert.Equal(sounds, Sounds());
+            Assert.All(Board.TileBoxes, t => Assert.Equal(TileState.NumberShowing, t.State));
         }
 
         [Fact]
@@ -251,7 +282,7 @@ namespace WhatsItSay.Tests
 
             Phone.Tap("toggleAudioBtn2");
             Phone.RunOnMain(() => Array.ForEach(cues, Board.PlaySound));
-            Until(() => Printed.Split('\n').Count(l => l.StartsWith("sound")) == 6);
+            Until(() => Sounds() == 6);
             foreach (var name in new[] { "Bonk", "ChaChingRegister", "CrowdApplause", "FogHorn", "RimShot", "Tick" })
                 Assert.Equal(1, Count("sound " + name));
         }

@@ -49,6 +49,11 @@ namespace WhatsItSay.Tests
             return Printed.Split('\n').Count(l => l.TrimEnd() == line);
         }
 
+        protected int Sounds()
+        {
+            return Printed.Split('\n').Count(l => l.StartsWith("sound"));
+        }
+
         protected TileBoxViewModel Tile(int number)
         {
             return Board.TileBoxes[number - 1];
