@@ -1,10 +1,9 @@
-// Stand-in for SQLite.Net-PCL written for this project.
+// Stand-in for SQLite.Net-PCL, written for this project: the members the records call, handing on to Microsoft.Data.Sqlite.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using Microsoft.Data.Sqlite;
 using SQLite.Net.Attributes;
 using SQLite.Net.Interop;
@@ -73,11 +72,9 @@ namespace SQLite.Net
             return cmd.ExecuteNonQuery();
         }
 
-        public int Execute(string sql, params object[] args)
+        public int Execute(string sql)
         {
-            args ??= Array.Empty<object>();
-            using var cmd = Command(args.Length == 0 ? sql : Positional(sql));
-            for (var i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@a" + i, ToDb(args[i]));
+            using var cmd = Command(sql);
             return cmd.ExecuteNonQuery();
         }
 
@@ -122,20 +119,6 @@ namespace SQLite.Net
             cmd.CommandText = sql;
             cmd.Transaction = _tx;
             return cmd;
-        }
-
-        static string Positional(string sql)
-        {
-            var sb = new StringBuilder();
-            var n = 0;
-            var close = '\0';
-            foreach (var c in sql)
-            {
-                if (close != '\0') { if (c == close) close = '\0'; sb.Append(c); }
-                else if (c == '?') sb.Append("@a").Append(n++);
-                else { close = c switch { '\'' => '\'', '"' => '"', '`' => '`', '[' => ']', _ => '\0' }; sb.Append(c); }
-            }
-            return sb.ToString();
         }
 
         static IEnumerable<PropertyInfo> Columns(Type type) =>
