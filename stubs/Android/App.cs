@@ -16,7 +16,6 @@ namespace Android.App
         public string Icon { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
-        public string Theme { get; set; }
     }
 
     public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }

@@ -209,12 +209,13 @@ namespace WhatsItSay.Core.ViewModels
         }
 
         /// <summary>
-        /// After the message is read, a board that nobody solved goes on to a new board.
+        /// After the message is read, a board that nobody solved goes on to a new board, unless the
+        /// game has been ended meanwhile.
         /// </summary>
         public void MessageTextAcknowledged(object sender, EventArgs e)
         {
             MessageIsOpen = false;
-            if (MessageType == MessageType.NobodyWins)
+            if (MessageType == MessageType.NobodyWins && GameInProgress)
             {
                 NewBoard();
                 Moderator.BeginGame();
