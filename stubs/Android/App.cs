@@ -35,10 +35,6 @@ namespace Android.App
         internal readonly List<FragmentManagerBase> FragmentManagers = new List<FragmentManagerBase>();
         internal readonly ViewGroup Decor;
         internal Menu OptionsMenu;
-        internal Activity ResultTarget;
-        internal int RequestCode = -1;
-        internal Result ResultCode = Result.Canceled;
-        internal Intent ResultData;
 
         public Activity()
         {
@@ -105,12 +101,6 @@ namespace Android.App
         public void StartActivityForResult(Intent intent, int requestCode)
         {
             Phone.StartActivity(intent, this, requestCode);
-        }
-
-        public void SetResult(Result resultCode, Intent data = null)
-        {
-            ResultCode = resultCode;
-            ResultData = data;
         }
 
         public void Finish()

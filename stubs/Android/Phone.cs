@@ -355,8 +355,6 @@ namespace Android.StandIn
                 previous?.PerformPause();
                 var activity = (Activity)Activator.CreateInstance(intent.Component);
                 activity.Intent = intent;
-                activity.ResultTarget = from;
-                activity.RequestCode = requestCode;
                 _Stack.Add(activity);
                 activity.PerformCreate();
                 Print("screen " + Label(activity));
@@ -389,8 +387,6 @@ namespace Android.StandIn
                     Print("app closed");
                     return;
                 }
-                if (activity.ResultTarget == top && activity.RequestCode >= 0)
-                    top.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
                 Print("screen " + Label(top));
                 top.PerformStart();
                 top.PerformResume();

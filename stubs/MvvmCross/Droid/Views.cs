@@ -46,20 +46,7 @@ namespace MvvmCross.Droid.Views
     /// <summary>Runs the app's setup once for the phone's application, then shows the app start.</summary>
     public class MvxSplashScreenActivity : MvxActivity
     {
-        protected const int NoContent = 0;
-        readonly int _ResourceId;
         static Context _InitializedFor;
-
-        public MvxSplashScreenActivity(int resourceId = NoContent)
-        {
-            _ResourceId = resourceId;
-        }
-
-        protected override void OnCreate(Bundle bundle)
-        {
-            base.OnCreate(bundle);
-            if (_ResourceId != NoContent) SetContentView(_ResourceId);
-        }
 
         protected override void OnResume()
         {
