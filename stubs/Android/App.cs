@@ -18,7 +18,7 @@ namespace Android.App
         public bool NoHistory { get; set; }
     }
 
-    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+    public enum Result { Canceled = 0, Ok = -1 }
 
     public class ActionBar
     {
@@ -196,11 +196,6 @@ namespace Android.App
         public void Show()
         {
             Owner.Phone.ShowDialog(this);
-        }
-
-        public void Dismiss()
-        {
-            Owner.Phone.DismissDialog(this);
         }
 
         public class Builder

@@ -43,7 +43,6 @@ namespace Android.Gms.Ads
         public static readonly AdSize Banner = new AdSize("BANNER");
         public static readonly AdSize LargeBanner = new AdSize("LARGE_BANNER");
         public static readonly AdSize Leaderboard = new AdSize("LEADERBOARD");
-        public static readonly AdSize SmartBanner = new AdSize("SMART_BANNER");
 
         readonly string _Name;
 

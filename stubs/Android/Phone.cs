@@ -333,11 +333,6 @@ namespace Android.StandIn
             Print(Describe(dialog));
         }
 
-        internal void DismissDialog(AlertDialog dialog)
-        {
-            _Dialogs.Remove(dialog);
-        }
-
         /// <summary>An app activity comes in front on the next turn of the looper; the camera and file picker come in front at once.</summary>
         internal void StartActivity(Intent intent, Activity from, int requestCode)
         {

@@ -12,7 +12,7 @@ namespace SQLite.Net
 {
     public class SQLiteConnection : IDisposable
     {
-        static readonly Type[] Mappable = { typeof(int), typeof(long), typeof(double), typeof(bool), typeof(string), typeof(byte[]), typeof(DateTime) };
+        static readonly Type[] Mappable = { typeof(int), typeof(long), typeof(double), typeof(string), typeof(byte[]), typeof(DateTime) };
         readonly SqliteConnection _conn;
         SqliteTransaction _tx;
 
@@ -37,9 +37,7 @@ namespace SQLite.Net
             var key = Key(type);
             var auto = key != null && key.IsDefined(typeof(AutoIncrementAttribute), true);
             var cols = Columns(type).Where(p => !(auto && p == key)).ToList();
-            var sql = cols.Count == 0
-                ? $"INSERT INTO [{type.Name}] DEFAULT VALUES"
-                : $"INSERT INTO [{type.Name}] ({string.Join(", ", cols.Select(p => "[" + p.Name + "]"))}) VALUES ({string.Join(", ", cols.Select((p, i) => "@p" + i))})";
+            var sql = $"INSERT INTO [{type.Name}] ({string.Join(", ", cols.Select(p => "[" + p.Name + "]"))}) VALUES ({string.Join(", ", cols.Select((p, i) => "@p" + i))})";
             using var cmd = Command(sql);
             for (var i = 0; i < cols.Count; i++) cmd.Parameters.AddWithValue("@p" + i, ToDb(cols[i].GetValue(obj)));
             var n = cmd.ExecuteNonQuery();
@@ -96,7 +94,6 @@ namespace SQLite.Net
                     {
                         if (DateTime.TryParse(Convert.ToString(v, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var d)) p.SetValue(item, d);
                     }
-                    else if (p.PropertyType == typeof(bool)) p.SetValue(item, Convert.ToInt64(v, CultureInfo.InvariantCulture) != 0);
                     else if (p.PropertyType == typeof(byte[])) p.SetValue(item, v as byte[] ?? r.GetFieldValue<byte[]>(i));
                     else if (p.PropertyType == typeof(string)) p.SetValue(item, Convert.ToString(v, CultureInfo.InvariantCulture));
                     else p.SetValue(item, Convert.ChangeType(v, p.PropertyType, CultureInfo.InvariantCulture));
@@ -133,7 +130,6 @@ namespace SQLite.Net
         static object ToDb(object v) => v switch
         {
             null => DBNull.Value,
-            bool b => b ? 1L : 0L,
             DateTime d => d.ToString("o", CultureInfo.InvariantCulture),
             _ => v
         };

@@ -251,6 +251,20 @@ namespace WhatsItSay.Tests
             Thread.Sleep(4000);
             Assert.Equal(sounds, Sounds());
             Assert.All(Board.TileBoxes, t => Assert.Equal(TileState.NumberShowing, t.State));
+
+            // The ended game's message closes with it, so its OK can't deal the new game again.
+            Phone.Tap("endGameButton");
+            Phone.RunOnMain(() =>
+            {
+                Phone.Activity.FindViewById<Button>(Resource.Id.beginGameButton).PerformClick();
+                ExposeAllBut();
+            });
+            Until(() => Board.MessageIsOpen);
+            Phone.Tap("beginGameButton");
+            Phone.Button("Yes");
+            Assert.False(Board.MessageIsOpen);
+            Assert.DoesNotContain("okButton", Phone.Show());
+            Assert.Equal(0, Board.ExposedTileCount);
         }
 
         [Fact]

@@ -90,14 +90,14 @@ namespace WhatsItSay.Tests
         }
 
         [Fact]
-        public void EditPlayerRenamesHumansOnlySavesWithTheSameRefusalsAndDeletes()
+        public void EditPlayerRenamesRobotsTooInDebugSavesWithTheSameRefusalsAndDeletes()
         {
             Human("Ann");
             Human("Bea");
             int ann = Player.SelectByName("Ann").PlayerID;
             Phone.Tap("editPlayerBtn");
             Phone.Choose("playerSpinner", "Robo Rex");
-            Assert.Contains("txtName EditText \"Robo Rex\" (disabled)", Phone.Show());
+            Assert.Contains("txtName EditText \"Robo Rex\"\n", Phone.Show());
 
             Phone.Choose("playerSpinner", "Ann");
             Phone.Type("txtName", "BEA");

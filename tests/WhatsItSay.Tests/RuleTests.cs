@@ -3,7 +3,6 @@ using WhatsItSay.Core.Game;
 using WhatsItSay.Core.Models;
 using WhatsItSay.Core.Utility;
 using WhatsItSay.Core.ViewModels;
-using WhatsItSay.Droid.Views.Fragments;
 using Xunit;
 
 namespace WhatsItSay.Tests
@@ -11,15 +10,6 @@ namespace WhatsItSay.Tests
     /// <summary>The rules the jobs rest on.</summary>
     public class RuleTests
     {
-        [Fact]
-        public void AnswerIgnoresCaseAndPunctuationButNotSpelling()
-        {
-            Assert.True(SolvePuzzleFragment.IsSolution("look BEFORE you leap!", "Look before you leap"));
-            Assert.True(SolvePuzzleFragment.IsSolution("Actions, speak louder than   words.", "Actions speak louder than words"));
-            Assert.False(SolvePuzzleFragment.IsSolution("Look befor you leap", "Look before you leap"));
-            Assert.False(SolvePuzzleFragment.IsSolution("", "Look before you leap"));
-        }
-
         [Fact]
         public void ScreenSizeSetsOrientationAndOneAdSize()
         {

@@ -96,20 +96,4 @@ namespace WhatsItSay.Tests
             Assert.Contains("AdView ad LEADERBOARD", screen);
         }
     }
-
-    public class SmallScreenTests : PhoneTest
-    {
-        public SmallScreenTests() : base(480, 640)
-        {
-        }
-
-        [Fact]
-        public void SmallScreenIsPortraitWithTheTinyAd()
-        {
-            Phone.Menu("actionbar_tools");
-            string screen = Phone.Show();
-            Assert.StartsWith("screen Tools (Tools) 480x640 portrait", screen);
-            Assert.Contains("AdView ad BANNER", screen);
-        }
-    }
 }

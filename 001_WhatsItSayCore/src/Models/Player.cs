@@ -173,10 +173,8 @@ namespace WhatsItSay.Core.Models
             set
             {
                 Changed = true;
-                // Trim must happen before SetProperty compares, and value must not be null or Trim
-                // throws.
-                _Name = value.Trim();
-                SetProperty(ref _Name, value);
+                // Name is stored trimmed, and a null value throws here.
+                SetProperty(ref _Name, value.Trim());
                 // Derived display form: "James" becomes "James'", "Anna" becomes "Anna's"; the
                 // ends-with test ignores case.
                 PossessiveName = (_Name.ToLower ().Trim().EndsWith("s"))

@@ -183,9 +183,14 @@ namespace WhatsItSay.Core.ViewModels
             if (Moderator == null)
                 return;
             Moderator.EndGame();
-            // A turn waiting on the solve dialog is released, so the game's task sees the end.
+            MessageIsOpen = false;
+            // A turn waiting on the solve dialog is released, so the game's task sees the end, and
+            // the dialog is closed here, since a game that has ended no longer reaches the view.
             if (SolveThePuzzleIsOpen)
+            {
                 Moderator.SolutionAttempt(new SolutionReadyEventArgs());
+                SolveThePuzzleIsOpen = false;
+            }
         }
 
         /// <summary>

@@ -23,6 +23,11 @@ namespace WhatsItSay.Droid.Views
       {
          base.OnCreate(savedInstanceState);
 
+#if DEBUG
+         // Debug builds let a robot's name be edited too.
+         ((EditPlayerViewModel)ViewModel).IsDebug = true;
+#endif
+
          SetContentView(Resource.Layout.EditPlayer);
 
          _ViewModel = (EditPlayerViewModel)ViewModel;

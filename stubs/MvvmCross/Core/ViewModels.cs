@@ -80,25 +80,22 @@ namespace MvvmCross.Core.ViewModels
     public class MvxCommand : ICommand
     {
         readonly Action _Execute;
-        readonly Func<bool> _CanExecute;
 
-        public MvxCommand(Action execute, Func<bool> canExecute = null)
+        public MvxCommand(Action execute)
         {
             _Execute = execute;
-            _CanExecute = canExecute;
         }
 
         public event EventHandler CanExecuteChanged { add { } remove { } }
 
         public bool CanExecute(object parameter)
         {
-            return _CanExecute == null || _CanExecute();
+            return true;
         }
 
         public void Execute(object parameter)
         {
-            if (CanExecute(parameter))
-                _Execute();
+            _Execute();
         }
     }
 }
