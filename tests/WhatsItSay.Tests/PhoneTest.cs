@@ -59,11 +59,16 @@ namespace WhatsItSay.Tests
             return Board.TileBoxes[number - 1];
         }
 
+        /// <summary>Polls the condition on the main thread, so it never sees an update half done.</summary>
         protected void Until(Func<bool> condition, int seconds = 20)
         {
             var watch = Stopwatch.StartNew();
-            while (!condition())
+            bool met = false;
+            while (true)
             {
+                Phone.RunOnMain(() => met = condition());
+                if (met)
+                    return;
                 Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out; the phone printed:\n" + Printed);
                 Thread.Sleep(50);
             }
