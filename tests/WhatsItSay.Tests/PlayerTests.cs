@@ -22,7 +22,7 @@ namespace WhatsItSay.Tests
             Phone.Menu("actionbar_save");
             Assert.Contains("Please name this player.", Printed);
             Phone.Button("OK");
-            Phone.Type("txtName", "robo REX");
+            Phone.Type("txtName", " robo REX");
             Phone.Menu("actionbar_save");
             Assert.Contains("This player name is already in use.", Printed);
             Assert.DoesNotContain("toast Saved", Printed);
