@@ -69,7 +69,7 @@ namespace WhatsItSay.Droid.Views.Fragments
       /// <summary>
       /// Case, punctuation and spacing don't count; spelling does.
       /// </summary>
-      public static bool IsSolution(string answer, string solution)
+      static bool IsSolution(string answer, string solution)
       {
          return Normalize(answer) == Normalize(solution);
       }
