@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Threading.Tasks;
 using WhatsItSay.Core.Game;
 using WhatsItSay.Core.Models;
@@ -55,6 +56,37 @@ namespace WhatsItSay.Tests
 
             Assert.Equal(4, robot.Number1);
             Assert.Equal(17, robot.Number2);
+        }
+
+        [Fact]
+        public void GameBegunAgainStopsTheLoopStillRunning()
+        {
+            var board = new TheBoardViewModel()
+            {
+                SelectedPlayer1 = new Player(null) { Name = "Robo A", Type = 1 },
+                SelectedPlayer2 = new Player(null) { Name = "Robo B", Type = 1 }
+            };
+            int calls = 0;
+            var firstLoopHeld = new TaskCompletionSource<bool>();
+            var moderator = new Moderator(board);
+            // The first loop waits in its first UI step, the second loop for good, and any later
+            // step comes from a loop that kept playing.
+            moderator.OnUiThread = action =>
+            {
+                action();
+                int call = Interlocked.Increment(ref calls);
+                return call == 1 ? firstLoopHeld.Task : call == 2 ? new TaskCompletionSource<bool>().Task : Task.CompletedTask;
+            };
+            board.Moderator = moderator;
+
+            moderator.BeginGame();
+            SpinWait.SpinUntil(() => calls == 1, 5000);
+            moderator.BeginGame();
+            SpinWait.SpinUntil(() => calls == 2, 5000);
+            firstLoopHeld.SetResult(true);
+            Thread.Sleep(1000);
+
+            Assert.Equal(2, calls);
         }
 
         [Fact]

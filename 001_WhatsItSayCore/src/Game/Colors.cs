@@ -22,7 +22,7 @@ namespace WhatsItSay.Core.Game
         public static MvxColor LimeGreen { get { return new MvxColor(50, 205, 50, 255); } }
         public static MvxColor Magenta { get { return new MvxColor(255, 0, 255, 255); } }
         public static MvxColor MediumOrchid { get { return new MvxColor(186, 85, 211, 255); } }
-        public static MvxColor MediumVioletRed { get { return new MvxColor(199, 21, 112, 255); } }
+        public static MvxColor MediumVioletRed { get { return new MvxColor(199, 21, 133, 255); } }
         public static MvxColor Orchid { get { return new MvxColor(218, 112, 214, 255); } }
         public static MvxColor OrangeRed { get { return new MvxColor(255, 69, 0, 255); } }
         public static MvxColor Red { get { return new MvxColor(255, 0, 0, 255); } }

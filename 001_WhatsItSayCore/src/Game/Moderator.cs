@@ -92,16 +92,17 @@ namespace WhatsItSay.Core.Game
         {
             EndGame();
             _TokenSource = new CancellationTokenSource();
+            CancellationToken token = _TokenSource.Token;
             // The token is checked by hand inside the loop; it only stops the task if cancelled
-            // before it starts.
-            var task = new Task(PlayGame, _TokenSource.Token);
+            // before it starts. Each loop keeps its own token, so a restart never revives it.
+            var task = new Task(() => PlayGame(token), token);
             var taskSchedular = TaskScheduler.Default;
             task.Start(taskSchedular);
             _TheBoard.GameInProgress = true;
         }
 
         /// <summary>
-        /// Clearing the token makes the loops see null and return at their next check.
+        /// Cancelling the token makes the game's loop return at its next check.
         /// </summary>
         public void EndGame()
         {
@@ -200,12 +201,12 @@ namespace WhatsItSay.Core.Game
         /// Repeats while the player keeps matching; returns ContinueGame after a miss, BoardSolved
         /// on a correct answer, EndGame on cancel or a full board.
         /// </summary>
-        private async Task<PlayState> PlayATurn(PlayerController player, PlayerController otherPlayer)
+        private async Task<PlayState> PlayATurn(PlayerController player, PlayerController otherPlayer, CancellationToken token)
         {
             bool stillPlayersTurn = true;
             while (stillPlayersTurn)
             {
-                if (_TokenSource == null || _TokenSource.IsCancellationRequested)
+                if (token.IsCancellationRequested)
                 {
                     return PlayState.EndGame;
                 }
@@ -241,7 +242,7 @@ namespace WhatsItSay.Core.Game
                     // Blocking waits keep the prizes on screen before they turn; the token is
                     // checked again afterwards in case the game ended meanwhile.
                     Task.Delay(2000).Wait();
-                    if (_TokenSource == null || _TokenSource.IsCancellationRequested)
+                    if (token.IsCancellationRequested)
                     {
                         return PlayState.EndGame;
                     }
@@ -254,14 +255,17 @@ namespace WhatsItSay.Core.Game
                         this._TheBoard.PlaySound("Sounds\\Cha_Ching_Register.mp3");
                     });
                     Task.Delay(3000).Wait();
-                    if (_TokenSource == null || _TokenSource.IsCancellationRequested)
+                    if (token.IsCancellationRequested)
                     {
                         return PlayState.EndGame;
                     }
                     await TurnTiles(number1, number2, TileState.PuzzleShowing, false);
-                    // Made before the dialog opens so that a SolutionAttempt from the UI or the
-                    // robot has an event to signal.
-                    _SolutionReadyEvent = new AutoResetEvent(false);
+                    // Made once and cleared before the dialog opens, so that a SolutionAttempt from
+                    // the UI or the robot has an event to signal.
+                    if (_SolutionReadyEvent == null)
+                        _SolutionReadyEvent = new AutoResetEvent(false);
+                    else
+                        _SolutionReadyEvent.Reset();
                     await OnUiThread(() =>
                     {
                         this._TheBoard.SolveThePuzzleIsOpen = true;
@@ -330,7 +334,7 @@ namespace WhatsItSay.Core.Game
         /// async void, so exceptions would otherwise escape unobserved; the catch stops them ending
         /// the process.
         /// </summary>
-        private async void PlayGame()
+        private async void PlayGame(CancellationToken token)
         {
             try
             {
@@ -346,8 +350,8 @@ namespace WhatsItSay.Core.Game
                 });
                 do
                 {
-                    PlayState playState = await PlayATurn(ActivePlayer, InactivePlayer);
-                    if (_TokenSource == null || _TokenSource.IsCancellationRequested || playState == PlayState.EndGame)
+                    PlayState playState = await PlayATurn(ActivePlayer, InactivePlayer, token);
+                    if (token.IsCancellationRequested || playState == PlayState.EndGame)
                     {
                         return;
                     }
@@ -374,7 +378,7 @@ namespace WhatsItSay.Core.Game
                         InactivePlayer.Player.IsActive = false;
                     });
                     Task.Delay(250).Wait();
-                } while (_TokenSource != null && !_TokenSource.IsCancellationRequested);
+                } while (!token.IsCancellationRequested);
             }
             catch (Exception)
             {

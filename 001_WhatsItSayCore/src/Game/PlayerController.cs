@@ -51,7 +51,6 @@ namespace WhatsItSay.Core.Game
         /// </summary>
         public async void Pick2Tiles()
         {
-            _PickingNumbers = true;
             this.Number1 = -1;
             this.Number2 = -1;
             if (Player.IsRobot) 
@@ -63,10 +62,14 @@ namespace WhatsItSay.Core.Game
             {
                 this.Number1 = -1;
                 this.Number2 = -1;
-                // Both events are created before the first wait, so a second click that comes
-                // before this thread wakes from the first still has its event to signal.
+                // Both events are created before clicks are taken, so a second click that comes
+                // before this thread wakes from the first still has its event to signal. Both of
+                // the last turn's events have been signalled, so they are disposed.
+                _Number1Event?.Dispose();
+                _Number2Event?.Dispose();
                 _Number1Event = new AutoResetEvent(false);
                 _Number2Event = new AutoResetEvent(false);
+                _PickingNumbers = true;
                 _Number1Event.WaitOne();
                 _Number2Event.WaitOne();
             }
@@ -139,11 +142,11 @@ namespace WhatsItSay.Core.Game
                 else unexposed.Add(tileBox.Number.Value, tileBox.Number.Value);
             }
             bool matchFound = false;
+            Random randomMem1 = new Random(DateTime.Now.Second);
             for (int number1 = 1; number1 <= 30; number1++)
             {
                 if (!exposed.ContainsKey(number1))
                 {
-                    Random randomMem1 = new Random(DateTime.Now.Second);
                     if (randomMem1.Next(100) < Player.MemoryPercentage * 100 && this._TileData.ContainsKey(number1))
                     {
                         for (int number2 = 1; number2 <= 30; number2++)

@@ -149,8 +149,9 @@ namespace WhatsItSay.Droid.Views
 
             SavePhoto(_ImageFile.Photo);
          }
-         catch (System.Exception)
+         catch (System.Exception ex)
          {
+            MsgDialog.Info(this, ex.Message, "Error", (s1, e1) => { });
          }
       }
 

@@ -42,7 +42,7 @@ namespace WhatsItSay.Droid.Views
 
       /// <summary>
       /// Maps the sound file names raised by the view model to raw resource ids; a name not listed
-      /// here makes the lookup throw, and PlaySoundFile swallows that.
+      /// here makes the lookup throw, and PlaySoundFile plays nothing for it.
       /// </summary>
       Dictionary<string, int> _Sounds;
 
@@ -333,7 +333,7 @@ namespace WhatsItSay.Droid.Views
       {
          await Task.Run(() =>
          {
-            AutoResetEvent complete = new AutoResetEvent(false);
+            using AutoResetEvent complete = new AutoResetEvent(false);
 
             Java.Lang.Runnable r = new Java.Lang.Runnable(() =>
             {
@@ -349,18 +349,20 @@ namespace WhatsItSay.Droid.Views
       }
       
       /// <summary>
-      /// Same as OnUiThread, but the returned Task is not awaited, so completion is signalled once
-      /// the delegate returns, possibly before its asynchronous work ends.
+      /// Same as OnUiThread, and the Task the delegate returns is awaited too, so this completes
+      /// once its asynchronous work ends and passes on its exception.
       /// </summary>
       async Task OnUiThreadFunc(Func<Task> action)
       {
+         Task work = null;
+
          await Task.Run(() =>
          {
-            AutoResetEvent complete = new AutoResetEvent(false);
+            using AutoResetEvent complete = new AutoResetEvent(false);
 
             Java.Lang.Runnable r = new Java.Lang.Runnable(() =>
             {
-               action();
+               work = action();
                complete.Set();
             });
 
@@ -368,6 +370,8 @@ namespace WhatsItSay.Droid.Views
 
             complete.WaitOne();
          });
+
+         await work;
       }
 
       //for starting game, etc
@@ -381,7 +385,7 @@ namespace WhatsItSay.Droid.Views
                // finishes.
                await Task.Run(() =>
                {
-                  AutoResetEvent complete = new AutoResetEvent(false);
+                  using AutoResetEvent complete = new AutoResetEvent(false);
 
                   try
                   {
@@ -400,10 +404,12 @@ namespace WhatsItSay.Droid.Views
 
                      mediaPlayer.Start();
                   }
-                  catch (Exception) { }
+                  catch (Exception)
+                  {
+                     // A sound that can't be played ends the wait at once.
+                     complete.Set();
+                  }
 
-                  // If creating or starting the player throws, Set is never called and this wait
-                  // never ends, tying up the pool thread.
                   complete.WaitOne();
                });
             }
